@@ -109,6 +109,15 @@ namespace Project_Management_Information_System1._0.Tests
         }
 
         [Fact]
+        public void LoadEqFiltered_LoneNameOf11OrMore_ReturnsOnlyThatName()
+        {
+            AddEq("E1", Day1, Eq_Names.Savari);
+            AddEq("E2", Day2, Eq_Names.Haffar);
+
+            Assert.Equal("E2", Codes(Equipments_Class.LoadEq((int)Eq_Names.Haffar, 100, 100, 100)));
+        }
+
+        [Fact]
         public void LoadEqItem_FindsByCode()
         {
             AddEq("E1", Day1, Eq_Names.Savari);

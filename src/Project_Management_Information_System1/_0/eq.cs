@@ -130,10 +130,8 @@ namespace Project_Management_Information_System1._0
             // This initial text is always replaced before use.
             string condition = "T.Owner_Code ={2} AND T.Eq_Types ={3} ORDER BY T.TDate DESC";
 
-            // With all four at 100, the product is 100,000,000, which is over 10,000,000, so no
-            // filter is applied. With one real value the product stays at or under 99 x 1,000,000,
-            // which is below the limit, so the branch below runs.
-            if ((E_Name * P_Name * O_Name * E_Type) > 10000000)
+            // Only when all four are 100 or more is no filter applied.
+            if (E_Name >= 100 && P_Name >= 100 && O_Name >= 100 && E_Type >= 100)
             {
                 condition = "SELECT T.* FROM [dbo].[Equipments] T ORDER BY T.TDate DESC";
             }
