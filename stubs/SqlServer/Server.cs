@@ -158,6 +158,7 @@ namespace SqlServer
                     n = BitConverter.ToUInt16(m, p + 7);
                     p += 9;
                     value = n == 0xFFFF ? DBNull.Value : Encoding.Unicode.GetString(m, p, n);
+                    // A NULL, length 0xFFFF, has no bytes after its length.
                     n %= 0xFFFF;
                 }
                 else
