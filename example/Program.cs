@@ -13,7 +13,7 @@ namespace Project_Management_Information_System1._0.Example
         public static void Main(string[] args)
         {
             string Server = args.Length > 0 ? args[0] : "127.0.0.1,1433";
-            DB_BaseClass.ConnectionStringStr = "Data Source=" + Server + ";Encrypt=false;Pooling=false";
+            DB_BaseClass.ConnectionStringStr = "Data Source=" + Server + ";Encrypt=false";
 
             string Day1 = new DateTime(2024, 3, 20).Ticks.ToString();
             string Day2 = new DateTime(2024, 10, 5).Ticks.ToString();

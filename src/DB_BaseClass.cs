@@ -17,7 +17,7 @@ public class DB_BaseClass
     /// </summary>
     protected static void Insert(Table_Names Table, params string[] Values)
     {
-        SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
+        using SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
         Conn.Open();
 
         string names = "@V0";

@@ -33,7 +33,7 @@ public class HR_Class : DB_BaseClass
     /// </summary>
     public HR_Class(string TD)
     {
-        SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
+        using SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
         Conn.Open();
 
         string str1 = "SELECT * FROM [dbo].[Human_Resource] T WHERE T.Code = @Code";
@@ -77,7 +77,7 @@ public class HR_Class : DB_BaseClass
     {
         List<HR_Class> M = new List<HR_Class>();
 
-        SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
+        using SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
         Conn.Open();
 
         // The comparison uses the column's own type, so FromDate and ToDate must be in the same

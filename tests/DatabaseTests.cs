@@ -8,8 +8,9 @@ namespace Project_Management_Information_System1._0.Tests
 {
     /// <summary>
     /// Runs the jobs through SqlClient against the SQL Server stand-in, each test on emptied tables.
+    /// The pool holds one connection, so a job that leaves its connection open fails its test.
     /// </summary>
-    public class DatabaseTests
+    public class DatabaseTests : IDisposable
     {
         static readonly DateTime Day1 = new DateTime(2024, 3, 20);
         static readonly DateTime Day2 = new DateTime(2024, 5, 1);
@@ -17,12 +18,20 @@ namespace Project_Management_Information_System1._0.Tests
 
         static DatabaseTests()
         {
-            DB_BaseClass.ConnectionStringStr = "Data Source=127.0.0.1," + SqlServer.Server.Start(0) + ";Encrypt=false;Pooling=false";
+            DB_BaseClass.ConnectionStringStr = "Data Source=127.0.0.1," + SqlServer.Server.Start(0) + ";Encrypt=false;Max Pool Size=1;Connect Timeout=3";
         }
 
         public DatabaseTests()
         {
             Run("DELETE FROM [dbo].[Equipments]; DELETE FROM [dbo].[Human_Resource]");
+        }
+
+        /// <summary>
+        /// Takes the pool's one connection, which times out while a job still holds it.
+        /// </summary>
+        public void Dispose()
+        {
+            Run("SELECT 1");
         }
 
         static void Run(string Sql, params object[] Values)

@@ -43,7 +43,7 @@ namespace Project_Management_Information_System1._0
         {
             List<Equipments_Class> M = new List<Equipments_Class>();
 
-            SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
+            using SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
             Conn.Open();
 
             string str1 = "SELECT T.* FROM [dbo].[Equipments] T " +
@@ -84,7 +84,7 @@ namespace Project_Management_Information_System1._0
         {
             List<Equipments_Class> M = new List<Equipments_Class>();
 
-            SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
+            using SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
             Conn.Open();
 
             string str1 = "SELECT T.* FROM [dbo].[Equipments] T " +
@@ -124,7 +124,7 @@ namespace Project_Management_Information_System1._0
         {
             List<Equipments_Class> M = new List<Equipments_Class>();
 
-            SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
+            using SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
             Conn.Open();
 
             // This initial text is always replaced before use.
@@ -196,7 +196,7 @@ namespace Project_Management_Information_System1._0
         /// </summary>
         public static Equipments_Class LoadEqItem(string icode)
         {
-            SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
+            using SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
             Conn.Open();
 
             string str1 = "SELECT T.* FROM [dbo].[Equipments] T " +
@@ -301,7 +301,7 @@ namespace Project_Management_Information_System1._0
         {
             List<string> M = new List<string>();
 
-            SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
+            using SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
             Conn.Open();
 
             string str1 = "SELECT DISTINCT T.TDate FROM [dbo].[Equipments] T " +
