@@ -1,7 +1,3 @@
-using System.Data.SqlClient;
-using System.Security.Principal;
-
-
 class Enumerators
 {
 }
