@@ -39,7 +39,7 @@ public class HR_Class : DB_BaseClass
         SqlDataAdapter Oda = new SqlDataAdapter(str1, Conn);
         // A null argument is sent as an empty string, which matches no Code unless a row really
         // holds an empty one.
-        Oda.SelectCommand.Parameters.AddWithValue("@Code", (object)TD ?? string.Empty);
+        Oda.SelectCommand.Parameters.AddWithValue("@Code", TD ?? string.Empty);
 
         DataTable dt = new DataTable();
         Oda.Fill(dt);
@@ -84,8 +84,8 @@ public class HR_Class : DB_BaseClass
         string str1 = "SELECT T.* FROM [dbo].[Human_Resource] T " +
                         "WHERE T.TDate BETWEEN @FromDate AND @ToDate ORDER BY T.TDate";
         SqlDataAdapter Oda = new SqlDataAdapter(str1, Conn);
-        Oda.SelectCommand.Parameters.AddWithValue("@FromDate", (object)FromDate ?? string.Empty);
-        Oda.SelectCommand.Parameters.AddWithValue("@ToDate", (object)ToDate ?? string.Empty);
+        Oda.SelectCommand.Parameters.AddWithValue("@FromDate", FromDate ?? string.Empty);
+        Oda.SelectCommand.Parameters.AddWithValue("@ToDate", ToDate ?? string.Empty);
 
         DataTable dt = new DataTable();
         Oda.Fill(dt);

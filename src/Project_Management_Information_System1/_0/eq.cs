@@ -89,7 +89,7 @@ namespace Project_Management_Information_System1._0
             string str1 = "SELECT T.* FROM [dbo].[Equipments] T " +
                           "WHERE T.TDate = @TDate ORDER BY T.Eq_Code DESC";
             SqlCommand Oda = new SqlCommand(str1, Conn);
-            Oda.Parameters.AddWithValue("@TDate", (object)tcode ?? string.Empty);
+            Oda.Parameters.AddWithValue("@TDate", tcode ?? string.Empty);
 
             DataTable dt = new DataTable();
             SqlDataAdapter adp1 = new SqlDataAdapter(Oda);
@@ -201,7 +201,7 @@ namespace Project_Management_Information_System1._0
             string str1 = "SELECT T.* FROM [dbo].[Equipments] T " +
                           "WHERE T.Code = @Code";
             SqlCommand Oda = new SqlCommand(str1, Conn);
-            Oda.Parameters.AddWithValue("@Code", (object)icode ?? string.Empty);
+            Oda.Parameters.AddWithValue("@Code", icode ?? string.Empty);
 
             DataTable dt = new DataTable();
             SqlDataAdapter adp1 = new SqlDataAdapter(Oda);
