@@ -126,8 +126,7 @@ namespace Project_Management_Information_System1._0
             using SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
             Conn.Open();
 
-            // This initial text is always replaced before use.
-            string condition = "T.Owner_Code ={2} AND T.Eq_Types ={3} ORDER BY T.TDate DESC";
+            string condition;
 
             // Only when all four are 100 or more is no filter applied.
             if (E_Name >= 100 && P_Name >= 100 && O_Name >= 100 && E_Type >= 100)
