@@ -27,10 +27,10 @@ public class HR_Class : DB_BaseClass
 
     public HR_Class() { }
     /// <summary>
-    /// Loads the record whose Code equals TD. If no row matches, every field keeps its default:
+    /// Loads the record whose Code equals code. If no row matches, every field keeps its default:
     /// null strings and zero counts.
     /// </summary>
-    public HR_Class(string TD)
+    public HR_Class(string code)
     {
         using SqlConnection Conn = new SqlConnection(DB_BaseClass.ConnectionStringStr);
         Conn.Open();
@@ -39,7 +39,7 @@ public class HR_Class : DB_BaseClass
         SqlDataAdapter Oda = new SqlDataAdapter(str1, Conn);
         // A null argument is sent as an empty string, which matches no Code unless a row really
         // holds an empty one.
-        Oda.SelectCommand.Parameters.AddWithValue("@Code", TD ?? string.Empty);
+        Oda.SelectCommand.Parameters.AddWithValue("@Code", code ?? string.Empty);
 
         DataTable dt = new DataTable();
         Oda.Fill(dt);

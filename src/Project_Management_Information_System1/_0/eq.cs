@@ -76,10 +76,9 @@ namespace Project_Management_Information_System1._0
             return M;
         }
         /// <summary>
-        /// Despite its name, tcode is compared with TDate, so this returns all entries of one
-        /// report date, ordered by Eq_Code descending.
+        /// Returns all entries of one report date, ordered by Eq_Code descending.
         /// </summary>
-        public static List<Equipments_Class> LoadEq(string tcode)
+        public static List<Equipments_Class> LoadEq(string tdate)
         {
             List<Equipments_Class> M = new List<Equipments_Class>();
 
@@ -89,7 +88,7 @@ namespace Project_Management_Information_System1._0
             string str1 = "SELECT T.* FROM [dbo].[Equipments] T " +
                           "WHERE T.TDate = @TDate ORDER BY T.Eq_Code DESC";
             SqlCommand Oda = new SqlCommand(str1, Conn);
-            Oda.Parameters.AddWithValue("@TDate", tcode ?? string.Empty);
+            Oda.Parameters.AddWithValue("@TDate", tdate ?? string.Empty);
 
             DataTable dt = new DataTable();
             SqlDataAdapter adp1 = new SqlDataAdapter(Oda);
